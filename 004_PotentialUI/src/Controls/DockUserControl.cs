@@ -1,0 +1,73 @@
+using System;
+using System.Windows.Forms;
+
+namespace Potential_UI.Controls
+{
+	/// <summary>
+	/// UserControl derived class with docking buttons in order
+	/// to allow the parent control to be docked around the
+	/// specific DockStyle.
+	/// </summary>
+	public partial class DockUserControl : UserControl
+	{
+		/// <summary>
+		/// This field hides the inherited Dock property, so storing a choice never re-docks this
+		/// control itself.
+		/// </summary>
+		private DockStyle Dock;
+
+		/// <summary>
+		/// The StyleDock Property.
+		/// </summary>
+		public DockStyle StyleDock
+		{
+			get{ return this.Dock; }
+			// The choice is stored before the hosting menu closes.
+			protected set
+			{
+				this.Dock = value;
+
+				// The type must match exactly, so a menu derived from PotentialContextMenu is left
+				// open.
+				if(this.Parent.GetType() == typeof(PotentialContextMenu))
+				{
+					PotentialContextMenu pctxMenu = this.Parent as PotentialContextMenu;
+					pctxMenu.Close();
+				}
+			}
+		}
+
+		/// <summary>
+		/// The base constructor.
+		/// </summary>
+		public DockUserControl()
+		{
+			InitializeComponent();
+		}
+
+		private void DockTopBttn_Click(object sender, EventArgs e)
+		{
+			this.StyleDock = DockStyle.Top;
+		}
+
+		private void DockBottomBttn_Click(object sender, EventArgs e)
+		{
+			this.StyleDock = DockStyle.Bottom;
+		}
+
+		private void DockRightBttn_Click(object sender, EventArgs e)
+		{
+			this.StyleDock = DockStyle.Right;
+		}
+
+		private void DockLeftBttn_Click(object sender, EventArgs e)
+		{
+			this.StyleDock = DockStyle.Left;
+		}
+
+		private void DockNoneBttn_Click(object sender, EventArgs e)
+		{
+			this.StyleDock = DockStyle.None;
+		}
+	}
+}
