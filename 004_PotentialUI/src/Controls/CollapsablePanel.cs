@@ -68,6 +68,8 @@ namespace Potential_UI.Controls
         {
             DoubleBuffered = true;
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            // Mono refuses a null caption when the handle is made, and setting Size makes it.
+            Text = string.Empty;
             Size = new Size(200, 160);
             TextColor = Color.White;
             DrawEdges = true;
