@@ -5,12 +5,14 @@ namespace Nova.Tests
 {
     public class MapTests
     {
+        public static int Ident(int Index) { return unchecked((int)0xE0000001) + Index * 0x10001; }
+
         public static TestMap TwoClassMap()
         {
             TestMap m = new TestMap();
-            m.Tag("matg", null, "globals\\globals", unchecked((int)0xE0000001), TestMap.MetaStart, 0x100);
-            m.Tag("bitm", null, "ui\\logo", unchecked((int)0xE0010002), TestMap.MetaStart + 0x100, 0x80);
-            m.Tag("bitm", null, "ui\\cursor", unchecked((int)0xE0020003), TestMap.MetaStart + 0x180, 0x80);
+            m.Tag("matg", null, "globals\\globals", Ident(0), TestMap.MetaStart, 0x100);
+            m.Tag("bitm", null, "ui\\logo", Ident(1), TestMap.MetaStart + 0x100, 0x80);
+            m.Tag("bitm", null, "ui\\cursor", Ident(2), TestMap.MetaStart + 0x180, 0x80);
             m.String("default");
             m.String("walk");
             return m;
@@ -38,7 +40,7 @@ namespace Nova.Tests
 
             Assert.Equal(new[] { "default", "walk" }, map.StringTable);
             Assert.Equal(new[] { "default", "walk" }, map.String128Table);
-            Assert.Same(map.IndexEntries[1], map.GetEntryFromIdent(unchecked((int)0xE0010002)));
+            Assert.Same(map.IndexEntries[1], map.GetEntryFromIdent(Ident(1)));
         }
 
         [Theory]

@@ -124,6 +124,7 @@ namespace MetaEditor
             Map.LogEvent("Gathering Controls...");
             this.ChunkNumber = ChunkNumber;
             this.ReflexNode = ReflexNode;
+            this.ReflexNode.ActiveChunkNumber = ChunkNumber;
             List<Control> Controls = new List<Control>();
             foreach (XmlNode node in ReflexNode.Node.ChildNodes)
             {
@@ -455,16 +456,25 @@ namespace MetaEditor
         //Value Updating
         #region DataReading Terminal Types
 
+        /// <summary>
+        /// Where the active chunk starts in the file: the block's pointer plus its size times the
+        /// chunk number. Each field is read at this plus its offset.
+        /// </summary>
+        private int ChunkStart
+        {
+            get { return (int)ReflexNode.Pointer + (int.Parse(ReflexNode.Size) * ReflexNode.ActiveChunkNumber); }
+        }
+
         #region Value Types
         private void GetByteValue(Controls.Value val)
         {
             // The map IO is opened and closed around every single field read.
             Map.IO.OpenIO();
             byte data = 0;
-            // The field's file position is the reflexive's file pointer plus its meta offset.
-            // MemoryOffset is that position plus SecondaryMagic. For example, pointer 0x4000,
+            // The field's file position is the active chunk's start plus its meta offset.
+            // MemoryOffset is that position plus SecondaryMagic. For example, chunk 0 at 0x4000,
             // offset 0x10 and magic 0x1000 give 0x4010 and 0x5010.
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadByte();
@@ -476,7 +486,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             float data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadSingle();
@@ -488,7 +498,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             int data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadInt32();
@@ -500,7 +510,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Int16 data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadInt16();
@@ -512,7 +522,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Int64 data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadInt64();
@@ -524,7 +534,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             UInt32 data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadUInt32();
@@ -536,7 +546,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             UInt16 data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadUInt16();
@@ -548,7 +558,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             UInt64 data = 0;
-            val.MapOffset = (int)ReflexNode.Pointer + val.MetaOffset;
+            val.MapOffset = ChunkStart + val.MetaOffset;
             val.MemoryOffset = (uint)(val.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = val.MapOffset;
             data = Map.IO.In.ReadUInt64();
@@ -563,7 +573,7 @@ namespace MetaEditor
             #region 8bit
             Map.IO.OpenIO();
             sbyte data = 0;
-            BitMask.MapOffset = (int)this.ReflexNode.Pointer + BitMask.MetaOffset;
+            BitMask.MapOffset = ChunkStart + BitMask.MetaOffset;
             BitMask.MemoryOffset = (uint)(BitMask.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = BitMask.MapOffset;
             // The byte is read signed and passed as sbyte to the 8-bit helper.
@@ -580,10 +590,7 @@ namespace MetaEditor
             #region 16bit
             Map.IO.OpenIO();
             Int16 data = 0;
-            // This getter also adds Size times ActiveChunkNumber to step to the active chunk. With
-            // size "12" and chunk 3, the read moves 36 bytes forward. The byte-sized bitmask
-            // getter and several others do not add this term.
-            BitMask.MapOffset = (int)this.ReflexNode.Pointer + BitMask.MetaOffset + (int.Parse(this.ReflexNode.Size) * ReflexNode.ActiveChunkNumber);
+            BitMask.MapOffset = ChunkStart + BitMask.MetaOffset;
             BitMask.MemoryOffset = (uint)(BitMask.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = BitMask.MapOffset;
             data = Map.IO.In.ReadInt16();
@@ -598,7 +605,7 @@ namespace MetaEditor
             #region 32bit
             Map.IO.OpenIO();
             Int32 data = 0;
-            BitMask.MapOffset = (int)this.ReflexNode.Pointer + BitMask.MetaOffset + (int.Parse(this.ReflexNode.Size) * ReflexNode.ActiveChunkNumber);
+            BitMask.MapOffset = ChunkStart + BitMask.MetaOffset;
             BitMask.MemoryOffset = (uint)(BitMask.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = BitMask.MapOffset;
             data = Map.IO.In.ReadInt32();
@@ -614,7 +621,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Int32 data = 0;
-            Enum.MapOffset = (int)ReflexNode.Pointer + Enum.MetaOffset;
+            Enum.MapOffset = ChunkStart + Enum.MetaOffset;
             Enum.MemoryOffset = (uint)(Enum.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = Enum.MapOffset;
             data = Map.IO.In.ReadInt32();
@@ -635,7 +642,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Byte data = 0;
-            Enum.MapOffset = (int)ReflexNode.Pointer + Enum.MetaOffset;
+            Enum.MapOffset = ChunkStart + Enum.MetaOffset;
             Enum.MemoryOffset = (uint)(Enum.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = Enum.MapOffset;
             data = Map.IO.In.ReadByte();
@@ -654,7 +661,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Int16 data = 0;
-            Enum.MapOffset = (int)ReflexNode.Pointer + Enum.MetaOffset;
+            Enum.MapOffset = ChunkStart + Enum.MetaOffset;
             Enum.MemoryOffset = (uint)(Enum.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = Enum.MapOffset;
             data = Map.IO.In.ReadInt16();
@@ -673,7 +680,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             Int64 data = 0;
-            Enum.MapOffset = (int)ReflexNode.Pointer + Enum.MetaOffset + (int.Parse(ReflexNode.Size) * ReflexNode.ActiveChunkNumber);
+            Enum.MapOffset = ChunkStart + Enum.MetaOffset;
             Enum.MemoryOffset = (uint)(Enum.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = Enum.MapOffset;
             data = Map.IO.In.ReadInt64();
@@ -696,7 +703,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             ushort data = 0;
-            String.MapOffset = (int)ReflexNode.Pointer + String.MetaOffset;
+            String.MapOffset = ChunkStart + String.MetaOffset;
             String.MemoryOffset = (uint)(String.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = String.MapOffset;
             data = Map.IO.In.ReadUInt16();
@@ -719,7 +726,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             string data = "Failed To Load";
-            String.MapOffset = (int)ReflexNode.Pointer + String.MetaOffset;
+            String.MapOffset = ChunkStart + String.MetaOffset;
             String.MemoryOffset = (uint)(String.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = String.MapOffset;
             // How many bytes 24 characters consume depends on the reader's encoding. Null padding
@@ -736,7 +743,7 @@ namespace MetaEditor
             string data = "Failed To Load";
             try
             {
-                String.MapOffset = (int)ReflexNode.Pointer + String.MetaOffset;
+                String.MapOffset = ChunkStart + String.MetaOffset;
                 String.MemoryOffset = (uint)(String.MapOffset + Map.IndexTableHeader.SecondaryMagic);
                 Map.IO.MapStream.Position = String.MapOffset;
                 data = new string(Map.IO.In.ReadChars(32));
@@ -751,7 +758,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             int data = 0;
-            String.MapOffset = (int)ReflexNode.Pointer + String.MetaOffset + (int.Parse(ReflexNode.Size) * ReflexNode.ActiveChunkNumber);
+            String.MapOffset = ChunkStart + String.MetaOffset;
             String.MemoryOffset = (uint)(String.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = String.MapOffset;
 
@@ -775,7 +782,7 @@ namespace MetaEditor
         {
             Map.IO.OpenIO();
             string data = "Failed To Load";
-            String.MapOffset = (int)ReflexNode.Pointer + String.MetaOffset + (int.Parse(ReflexNode.Size) * ReflexNode.ActiveChunkNumber);
+            String.MapOffset = ChunkStart + String.MetaOffset;
             String.MemoryOffset = (uint)(String.MapOffset + Map.IndexTableHeader.SecondaryMagic);
             Map.IO.MapStream.Position = String.MapOffset;
             data = new string(Map.IO.In.ReadChars(256));
@@ -795,7 +802,7 @@ namespace MetaEditor
             Map.IO.OpenIO();
             Int32 data = 0;
             // For the root, offsets are measured from the selected tag's meta offset plus the
-            // active chunk stride. Nested reflexives use their own pointer with no chunk stride.
+            // active chunk stride. Nested reflexives use the start of their active chunk.
             if (ReflexNode.Text == "Main")
             {
                 Tag.TypeMapOffset = SelectedTag.MetaOffset + Tag.TypeMetaOffset
@@ -828,7 +835,7 @@ namespace MetaEditor
             }
             else
             {
-                int Pointer = (int)ReflexNode.Pointer;
+                int Pointer = ChunkStart;
                 Tag.TypeMapOffset = Pointer + Tag.TypeMetaOffset;
                 Tag.TypeMemoryOffset = (uint)(Tag.TypeMapOffset + Map.IndexTableHeader.SecondaryMagic);
                 Tag.IdentMapOffset = Pointer + Tag.IdentMetaOffset;
