@@ -8,6 +8,6 @@ namespace Nova_Applet.Classes
     public struct TagStructure
     {
         public Halo2BMap Map;
-        public Map.IndexEntry SelectedFile;
+        public Halo_2_Beta_Map.Map.IndexEntry SelectedFile;
     }
 }
