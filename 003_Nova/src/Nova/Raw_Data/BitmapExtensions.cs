@@ -105,31 +105,33 @@ namespace Nova.Raw_Data
                 case BitmapFormat.A4R4G4B4:
                     if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, PixelOffset, swizzledOrLinear, MipmapSize, -1, 16, true);
                     PResult = PixelFormat.Format32bppArgb;
-                    OriginalNumberOfPixels = TheResult.Length / 4;
+                    // Two bytes a pixel in, four out: the low byte holds green and blue, the high
+                    // byte alpha and red, each nibble widened to the top of its byte.
+                    OriginalNumberOfPixels = TheResult.Length / 2;
                     OneByteImagedata = new byte[TheResult.Length * 2];
                     for (int i = 0; i < OriginalNumberOfPixels; i++)
                     {
                         int d = i * 4;
-                        OneByteImagedata[d] = (byte)(TheResult[d] & 0xF0);
-                        OneByteImagedata[d + 1] = (byte)(TheResult[d] & 0x0F);
-                        OneByteImagedata[d + 2] = (byte)(TheResult[d + 1] & 0xF0);
-                        OneByteImagedata[d + 3] = (byte)(TheResult[d + 1] & 0x0F);
+                        OneByteImagedata[d] = (byte)(TheResult[i * 2] << 4);
+                        OneByteImagedata[d + 1] = (byte)(TheResult[i * 2] & 0xF0);
+                        OneByteImagedata[d + 2] = (byte)(TheResult[i * 2 + 1] << 4);
+                        OneByteImagedata[d + 3] = (byte)(TheResult[i * 2 + 1] & 0xF0);
                     }
                     TheResult = OneByteImagedata;
-                    PixelWidthForCopying = 2;
+                    PixelWidthForCopying = 4;
                     break;                    
                 case BitmapFormat.Unknown:
                     if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, 0, swizzledOrLinear, MipmapSize, -1, 16, true);
                     PixelWidthForCopying = 2;
                     break;
                 case BitmapFormat.A1R5G5B5:
-                    if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, 3620, swizzledOrLinear, MipmapSize, -1, 16, true);
+                    if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, PixelOffset, swizzledOrLinear, MipmapSize, -1, 16, true);
                     PResult = PixelFormat.Format16bppArgb1555;
                     PixelWidthForCopying = 2;
                     break;
                 case BitmapFormat.R5G6B5:
                     if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, PixelOffset, swizzledOrLinear, MipmapSize, -1, 16, true);
-                    PResult = PixelFormat.Format32bppArgb;
+                    PResult = PixelFormat.Format16bppRgb565;
                     PixelWidthForCopying = 2;
                     break;
                 case BitmapFormat.A8Y8:
@@ -141,10 +143,10 @@ namespace Nova.Raw_Data
                     for (int i = 0; i < NewNumberOfPixels; i++)
                     {
                         int e = i * 2;
-                        OneByteImagedata[e] = TheResult[e];
-                        OneByteImagedata[e + 1] = TheResult[e];
-                        OneByteImagedata[e + 2] = TheResult[e];
-                        OneByteImagedata[e + 3] = TheResult[e + 1];
+                        OneByteImagedata[i * 4] = TheResult[e];
+                        OneByteImagedata[i * 4 + 1] = TheResult[e];
+                        OneByteImagedata[i * 4 + 2] = TheResult[e];
+                        OneByteImagedata[i * 4 + 3] = TheResult[e + 1];
                     }
                     TheResult = OneByteImagedata;
                     PixelWidthForCopying = 4;
