@@ -36,6 +36,8 @@ namespace Nova
         internal FlowLayoutPanel FieldPanel = new FlowLayoutPanel();
         internal TabControl Tabs = new TabControl();
         internal ToolStripStatusLabel StatusLabel = new ToolStripStatusLabel();
+        /// <summary>The latest messages, newest first, since one quickly follows another.</summary>
+        internal ToolStripDropDownButton LogButton = new ToolStripDropDownButton("Log");
         internal PotentialPictureBox BitmapBox = new PotentialPictureBox();
         internal Label ModelInfo = new Label();
         internal ModelViewerControl ModelViewer = new ModelViewerControl();
@@ -53,6 +55,7 @@ namespace Nova
             Menu.Items.Add(File);
 
             StatusStrip Status = new StatusStrip();
+            Status.Items.Add(LogButton);
             Status.Items.Add(StatusLabel);
 
             TagTree.Dock = DockStyle.Fill;
@@ -160,7 +163,12 @@ namespace Nova
             if (InvokeRequired)
                 BeginInvoke(new Halo2BMap.LogEventHandler(Log), Message);
             else
+            {
                 StatusLabel.Text = Message;
+                LogButton.DropDownItems.Insert(0, new ToolStripMenuItem(Message));
+                if (LogButton.DropDownItems.Count > 20)
+                    LogButton.DropDownItems.RemoveAt(20);
+            }
         }
 
         private void TagTree_AfterSelect(object sender, TreeViewEventArgs e)
