@@ -133,7 +133,11 @@ namespace Potential_UI.Controls
             /// Logic to save the width when resized because when collapsed, we can only resize the width.
             if (Collapsed) SavedWidth = Width;
             // Caption buttons are placed relative to Width, so every size change needs a repaint.
-            RefreshControl();
+            // Mono gives the window its new size only after this, so the repaint waits for it.
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(RefreshControl));
+            else
+                RefreshControl();
             base.OnResize(eventargs);
         }
 
