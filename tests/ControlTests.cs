@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Lizard.Windows.Native;
@@ -50,13 +51,46 @@ namespace Nova.Tests
             }
         }
 
-        [Fact]
-        public void SweetButtonPaintsItsNormalFace()
+        class Button : SweetButton
         {
-            SweetButton b = new SweetButton { Size = new Size(100, 30) };
-            Color c = Pixel(b, 50, 25);
-            Assert.InRange(c.B, 190, 215);
-            Assert.InRange(c.R, 140, 185);
+            public void Enter() { OnMouseEnter(EventArgs.Empty); }
+            public void Press(bool Down)
+            {
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+                if (Down) OnMouseDown(e); else OnMouseUp(e);
+            }
+            public void Leave() { OnMouseLeave(EventArgs.Empty); }
+
+            /// <summary>The blue of the face's middle, as the screen shows it.</summary>
+            public int Blue()
+            {
+                using (Bitmap b = new Bitmap(1, 1))
+                using (Graphics g = Graphics.FromImage(b))
+                {
+                    g.CopyFromScreen(PointToScreen(new Point(50, 25)), Point.Empty, new Size(1, 1));
+                    return b.GetPixel(0, 0).B;
+                }
+            }
+        }
+
+        [Fact]
+        public void SweetButtonShowsNormalHoverAndPressedLooks()
+        {
+            Form f = new Form();
+            Button b = new Button { Size = new Size(100, 30) };
+            f.Controls.Add(b);
+            f.Show();
+            Application.DoEvents();
+            int Normal = b.Blue();
+            b.Enter();
+            int Hover = b.Blue();
+            b.Press(true);
+            int Pressed = b.Blue();
+            b.Press(false);
+            int Released = b.Blue();
+            b.Leave();
+            Assert.Equal(new[] { Normal, Hover, Pressed, Hover, Normal }, new[] { Normal, Hover, Pressed, Released, b.Blue() });
+            Assert.Equal(3, new[] { Normal, Hover, Pressed }.Distinct().Count());
         }
 
         [Fact]
@@ -143,7 +177,7 @@ namespace Nova.Tests
             Menu.Closing += delegate { Closed = true; };
             Menu.Show(new Point(50, 50));
             Assert.Same(Menu, Dock.Parent);
-            ((Button)Find(Dock, ">")).PerformClick();
+            ((System.Windows.Forms.Button)Find(Dock, ">")).PerformClick();
             Assert.True(Closed);
             Assert.Equal(DockStyle.Right, Dock.StyleDock);
         }
@@ -214,7 +248,7 @@ namespace Nova.Tests
         {
             DockDialog Dialog = new DockDialog();
             Dialog.Show();
-            ((Button)Find(Dialog, Button)).PerformClick();
+            ((System.Windows.Forms.Button)Find(Dialog, Button)).PerformClick();
             Assert.Equal(Result, Dialog.DialogResult);
             Assert.Equal(Side, Dialog.StyleDock);
         }

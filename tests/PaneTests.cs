@@ -31,6 +31,7 @@ namespace Nova.Tests
             ReflexiveNode Block;
             Main Window = Chosen("ui\\banner", out Block);
             Window.ShowChunk(Block, 0);
+            WindowTests.WaitFor(() => Window.FieldPanel.Controls.Count == 4);
             Assert.Equal(new Size(16, 16), Window.BitmapBox.Image.Size);
             Assert.Equal(Color.Red.ToArgb(), Argb(Window.BitmapBox.Image, 0, 0));
             Assert.Equal(Color.Blue.ToArgb(), Argb(Window.BitmapBox.Image, 15, 15));

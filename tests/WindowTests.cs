@@ -95,6 +95,12 @@ namespace Nova.Tests
             Assert.Equal(4, Window.TagTree.Nodes.Count);
         }
 
+        /// <summary>The width and height the field panel shows.</summary>
+        static string Shown(Main Window)
+        {
+            return string.Join(",", Window.FieldPanel.Controls.Cast<Control>().Take(2).Select(c => ((Value)c).ValueBox.Text));
+        }
+
         [Fact]
         public void FieldViewerShowsTheChosenChunk()
         {
@@ -104,9 +110,9 @@ namespace Nova.Tests
             ReflexiveNode Bitmaps = (ReflexiveNode)Assert.Single(Root.Nodes);
             Window.BlockTree.SelectedNode = Bitmaps;
             Assert.Equal(2, Window.ChunkBox.Items.Count);
+            WaitFor(() => Shown(Window) == "16,16");
             Window.ChunkBox.SelectedIndex = 1;
-            WaitFor(() => Window.FieldPanel.Controls.Count == 4);
-            Assert.Equal(new[] { "8", "8" }, Window.FieldPanel.Controls.Cast<Control>().Take(2).Select(c => ((Value)c).ValueBox.Text));
+            WaitFor(() => Shown(Window) == "8,8");
         }
 
         [Fact]
