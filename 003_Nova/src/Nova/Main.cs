@@ -256,11 +256,13 @@ namespace Nova
             BinaryReader In = Map.IO.In;
             In.BaseStream.Position = Start + BitmapWidth;
             short Width = In.ReadInt16();
+            In.BaseStream.Position = Start + BitmapHeight;
             short Height = In.ReadInt16();
             In.BaseStream.Position = Start + BitmapDepth;
             byte Depth = In.ReadByte();
             In.BaseStream.Position = Start + BitmapFormatOffset;
             short Format = In.ReadInt16();
+            In.BaseStream.Position = Start + BitmapFlags;
             short Flags = In.ReadInt16();
             In.BaseStream.Position = Start + BitmapMipmapCount;
             short MipmapCount = In.ReadInt16();
