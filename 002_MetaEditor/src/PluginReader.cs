@@ -66,6 +66,7 @@ namespace MetaEditor
                                     ReflexiveNode ReflexNode, 
                                     int ChunkNumber)
         {
+            Control = Ctrl;
             // GetControls runs on a thread-pool thread through the delegate's BeginInvoke. The map
             // reads and control building therefore happen off the UI thread, and the result is
             // handed to LoadMetaAsyncCallback.
@@ -76,9 +77,6 @@ namespace MetaEditor
                           new AsyncCallback(LoadMetaAsyncCallback),
                           System.ComponentModel.AsyncOperationManager.CreateOperation(null));
             Map.LogEvent("Loading Meta Controls...");
-            // The target panel is stored after the background work has already been started.
-            // LoadMetaAsyncCallback reads this field when the work completes.
-            Control = Ctrl;
         }
 
         private void LoadMetaAsyncCallback(IAsyncResult ar)
