@@ -51,7 +51,7 @@ namespace Nova.Tests
             }
         }
 
-        class Button : SweetButton
+        class MousedSweetButton : SweetButton
         {
             public void Enter() { OnMouseEnter(EventArgs.Empty); }
             public void Press(bool Down)
@@ -77,7 +77,7 @@ namespace Nova.Tests
         public void SweetButtonShowsNormalHoverAndPressedLooks()
         {
             Form f = new Form();
-            Button b = new Button { Size = new Size(100, 30) };
+            MousedSweetButton b = new MousedSweetButton { Size = new Size(100, 30) };
             f.Controls.Add(b);
             f.Show();
             Application.DoEvents();
@@ -177,7 +177,7 @@ namespace Nova.Tests
             Menu.Closing += delegate { Closed = true; };
             Menu.Show(new Point(50, 50));
             Assert.Same(Menu, Dock.Parent);
-            ((System.Windows.Forms.Button)Find(Dock, ">")).PerformClick();
+            ((Button)Find(Dock, ">")).PerformClick();
             Assert.True(Closed);
             Assert.Equal(DockStyle.Right, Dock.StyleDock);
         }
@@ -248,7 +248,7 @@ namespace Nova.Tests
         {
             DockDialog Dialog = new DockDialog();
             Dialog.Show();
-            ((System.Windows.Forms.Button)Find(Dialog, Button)).PerformClick();
+            ((Button)Find(Dialog, Button)).PerformClick();
             Assert.Equal(Result, Dialog.DialogResult);
             Assert.Equal(Side, Dialog.StyleDock);
         }
