@@ -75,7 +75,7 @@ namespace Nova.Tests
             m.Int(Block + 388, 1); m.Int(Block + 392, Inner + TestMap.Magic);
             m.Int(Tag + 408, 0); m.Int(Tag + 412, Block + TestMap.Magic);
             string Plugin = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(Plugin, PluginXml ?? ("<plugin>" + Fields + "<struct name='Block' offset='400' size='400'>" + Fields +
+            File.WriteAllText(Plugin, PluginXml ?? ("<?xml version='1.0' encoding='utf-8'?><plugin>" + Fields + "<struct name='Block' offset='400' size='400'>" + Fields +
                 "<struct name='Inner' offset='388' size='4'><int name='x' offset='0'/></struct></struct>" +
                 "<struct name='Empty' offset='408' size='4'><int name='y' offset='0'/></struct></plugin>"));
             Halo2BMap Map = new Halo2BMap(m.Save());
@@ -94,6 +94,31 @@ namespace Nova.Tests
             ReflexiveNode Inner = (ReflexiveNode)Assert.Single(Block.Nodes);
             Assert.Equal((uint)PluginTests.Inner, Inner.Pointer);
             Assert.Same(Block, Assert.Single(Inner.Parents));
+        }
+
+        [Fact]
+        public void AFailingFieldIsShownWhenAskedForAndTheProgramGoesOn()
+        {
+            PluginReader Reader = PluginTests.Reader("<plugin><int name='bad' offset='x'/></plugin>");
+            FlowLayoutPanel Panel = new FlowLayoutPanel();
+            var Captions = new System.Collections.Generic.List<string>();
+            using (Timer Timer = new Timer { Interval = 50 })
+            {
+                // Each message box the worker shows is answered Yes, or OK when it has no Yes.
+                Timer.Tick += delegate
+                {
+                    foreach (Form Box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                        Box.Invoke(new MethodInvoker(() =>
+                        {
+                            Captions.Add(Box.Text);
+                            Box.DialogResult = Captions.Count == 1 ? DialogResult.Yes : DialogResult.OK;
+                        }));
+                };
+                Timer.Start();
+                Reader.PopulateControl(ref Panel, Reader.ReadPlugin(), 0);
+                WindowTests.WaitFor(() => Captions.Count == 2);
+            }
+            Assert.Equal(new[] { "int", "FormatException" }, Captions);
         }
 
         [Fact]

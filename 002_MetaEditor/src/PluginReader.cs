@@ -86,8 +86,18 @@ namespace MetaEditor
             // call.
             LoadMeta L = ((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate as LoadMeta;
             // EndInvoke rethrows any exception that escaped GetControls, including one rethrown
-            // after the user chooses to see it.
-            Control[] ChildControls = L.EndInvoke(ar);
+            // after the user chooses to see it. Nothing above this thread-pool callback would
+            // catch it, so it is shown here and the panel is left as it was.
+            Control[] ChildControls;
+            try
+            {
+                ChildControls = L.EndInvoke(ar);
+            }
+            catch (Exception X)
+            {
+                MessageBox.Show(X.ToString(), X.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             // The callback runs on the worker thread, so the controls must be added through Invoke
             // on the panel's owning thread.
             if (this.Control.InvokeRequired)
@@ -896,8 +906,8 @@ namespace MetaEditor
             XmlDocument doc = new XmlDocument();
             doc.Load(PluginPath);
             ReflexiveNode Parent = new ReflexiveNode();
-            // The first child node of the document is taken as the plugin root.
-            Parent.Node = doc.ChildNodes[0];
+            // The document's root element is the plugin root; an XML declaration may come before it.
+            Parent.Node = doc.DocumentElement;
             Parent.Text = "Main";
             // The root's pointer is the selected tag's meta offset, so top-level struct and field
             // offsets are relative to the start of the tag's meta.
