@@ -126,18 +126,19 @@ namespace Nova.Tests
         {
             // A4R4G4B4: alpha 8, red F, green 4, blue 2.
             Bitmap b = BitmapExtensions.Load(1, 2, 0, F.A4R4G4B4, new byte[] { 0x42, 0x8F, 0x42, 0x8F }, 1, false, 1, new bool[32]);
-            Assert.Equal(Color.FromArgb(0x80, 0xF0, 0x40, 0x20), b.GetPixel(1, 0));
+            Assert.Equal(Color.FromArgb(0x88, 0xFF, 0x44, 0x22), b.GetPixel(1, 0));
             // A8Y8: intensity, then alpha.
             b = BitmapExtensions.Load(1, 2, 0, F.A8Y8, new byte[] { 10, 255, 200, 128 }, 1, false, 1, new bool[32]);
             Assert.Equal(Color.FromArgb(128, 200, 200, 200), b.GetPixel(1, 0));
             Assert.Equal(Resources.Not_Supported.Size, BitmapExtensions.Load(4, 4, 0, F.Lightmap, new byte[64], 1, false, 1, new bool[32]).Size);
+            Assert.Equal(Resources.Not_Supported.Size, BitmapExtensions.Load(4, 4, 0, F.Unknown, new byte[32], 1, false, 1, new bool[32]).Size);
             Assert.NotEqual(Resources.Not_Supported.Size, Resources.Nulled_Buffer.Size);
         }
 
         [Fact]
         public void BitsPerPixelTable()
         {
-            Assert.Equal(new[] { 4, 8, 8, 32, 16, 8, 1 }, new[] { F.DXT1, F.DXT3, F.DXT5, F.A8R8G8B8, F.R5G6B5, F.AY8, F.Lightmap }
+            Assert.Equal(new[] { 4, 8, 8, 32, 16, 8, 8, 8, 8, 1 }, new[] { F.DXT1, F.DXT3, F.DXT5, F.A8R8G8B8, F.R5G6B5, F.AY8, F.P8, F.Y8, F.A8, F.Lightmap }
                 .Select(f => BitmapExtensions.GetBitsPerPixel((int)f)));
         }
     }

@@ -101,7 +101,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectPass[] Passes = { new EffectPass() };
     }
 
-    public class BasicEffect
+    public class BasicEffect : IDisposable
     {
         public BasicEffect(GraphicsDevice device)
         {
@@ -115,6 +115,11 @@ namespace Microsoft.Xna.Framework.Graphics
         public Matrix Projection { get; set; }
         public EffectTechnique[] Techniques = { new EffectTechnique() };
         public EffectTechnique CurrentTechnique { get; set; }
+
+        /// <summary>The stand-in holds nothing on the device, so there is nothing to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     public struct VertexPositionColor

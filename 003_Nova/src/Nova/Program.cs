@@ -22,16 +22,18 @@ namespace Nova {
             try {
                 var Request =
                   (HttpWebRequest)WebRequest.Create("http://updates.example/Nova/Update/Version.txt");
-                var Response = (HttpWebResponse)Request.GetResponse();
-                Stream ResponseStream = Response.GetResponseStream();
-                sReader = new StreamReader(ResponseStream);
-                // Only the first line of the response is used as the version.
-                UpdateVersion = sReader.ReadLine().Trim();
-                sReader.Close();
-                ResponseStream.Close();
-                Response.Close();
-                sReader.Dispose();
-                ResponseStream.Dispose();
+                // The response, and with it its stream, is released even when reading fails.
+                using (var Response = (HttpWebResponse)Request.GetResponse()) {
+                    Stream ResponseStream = Response.GetResponseStream();
+                    sReader = new StreamReader(ResponseStream);
+                    // Only the first line of the response is used as the version.
+                    UpdateVersion = sReader.ReadLine().Trim();
+                    sReader.Close();
+                    ResponseStream.Close();
+                    Response.Close();
+                    sReader.Dispose();
+                    ResponseStream.Dispose();
+                }
             }
             catch {
                 MessageBox.Show("Unable to receive latest Nova Version.");
@@ -66,7 +68,8 @@ namespace Nova {
                 MessageBox.Show("It appears that the external map paths do not point to existing files. "
                   + "A dialog will show and allow you to select the correct external map paths.",
                   "External Maps not Set", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                // Overwrites the stored paths with defaults before the user picks new ones.
+                // Gives each stored path that is unset, or names no file, its default before the
+                // user picks new ones; the others are kept.
                 InitializeSettings();
                 var SettingsForm = new Forms.SettingsForm();
                 // If the dialog is cancelled, nothing else runs and the program exits.
@@ -94,9 +97,12 @@ namespace Nova {
             return File.Exists(Settings.Default.MainmenuPath) && File.Exists(Settings.Default.SharedPath);
         }
         private static void InitializeSettings() {
-            Settings.Default.PluginPath = Application.StartupPath + "\\Plugins\\";
-            Settings.Default.MainmenuPath = @"C:\Maps\mainmenu.map";
-            Settings.Default.SharedPath = @"C:\Maps\shared.map";
+            if (string.IsNullOrEmpty(Settings.Default.PluginPath))
+                Settings.Default.PluginPath = Application.StartupPath + "\\Plugins\\";
+            if (!File.Exists(Settings.Default.MainmenuPath))
+                Settings.Default.MainmenuPath = @"C:\Maps\mainmenu.map";
+            if (!File.Exists(Settings.Default.SharedPath))
+                Settings.Default.SharedPath = @"C:\Maps\shared.map";
             Settings.Default.Save();
         }
         public static string GetPluginPath() {

@@ -30,7 +30,7 @@ namespace Nova.Classes
 
             // Returns OK when the button is pressed; closing the window by its close box returns
             // Cancel instead.
-            return m.ShowDialog();
+            using (m) return m.ShowDialog();
         }
         public static DialogResult Show(string Text, string Caption)
         {
@@ -45,7 +45,7 @@ namespace Nova.Classes
             m.ButtonOpt1.Visible = true;
             m.ButtonOpt1.Text = "OK";
 
-            return m.ShowDialog();
+            using (m) return m.ShowDialog();
         }
         public static DialogResult Show(string Text, string Caption, MessageBoxButtons Buttons, MessageBoxIcon Icon)
         {
@@ -119,7 +119,7 @@ namespace Nova.Classes
             }
 
             // With YesNo, closing the window without pressing a button still returns Cancel.
-            return m.ShowDialog();
+            using (m) return m.ShowDialog();
         }
     }
     public enum MessageBoxIcon

@@ -106,16 +106,16 @@ namespace Nova.Raw_Data
                     if (Swizzled) TheResult = BitmapRaw.Swizzle(TheResult, PixelOffset, swizzledOrLinear, MipmapSize, -1, 16, true);
                     PResult = PixelFormat.Format32bppArgb;
                     // Two bytes a pixel in, four out: the low byte holds green and blue, the high
-                    // byte alpha and red, each nibble widened to the top of its byte.
+                    // byte alpha and red, each nibble scaled to a whole byte (F gives FF).
                     OriginalNumberOfPixels = TheResult.Length / 2;
                     OneByteImagedata = new byte[TheResult.Length * 2];
                     for (int i = 0; i < OriginalNumberOfPixels; i++)
                     {
                         int d = i * 4;
-                        OneByteImagedata[d] = (byte)(TheResult[i * 2] << 4);
-                        OneByteImagedata[d + 1] = (byte)(TheResult[i * 2] & 0xF0);
-                        OneByteImagedata[d + 2] = (byte)(TheResult[i * 2 + 1] << 4);
-                        OneByteImagedata[d + 3] = (byte)(TheResult[i * 2 + 1] & 0xF0);
+                        OneByteImagedata[d] = (byte)((TheResult[i * 2] & 0x0F) * 17);
+                        OneByteImagedata[d + 1] = (byte)((TheResult[i * 2] >> 4) * 17);
+                        OneByteImagedata[d + 2] = (byte)((TheResult[i * 2 + 1] & 0x0F) * 17);
+                        OneByteImagedata[d + 3] = (byte)((TheResult[i * 2 + 1] >> 4) * 17);
                     }
                     TheResult = OneByteImagedata;
                     PixelWidthForCopying = 4;
@@ -229,20 +229,30 @@ namespace Nova.Raw_Data
                     // before any bitmap is allocated.
                     return Nova.Properties.Resources.Not_Supported;
             }
-            retBitmap = new Bitmap(swizzledOrLinear, MipmapSize, PResult);
-            BitmapData bmD = retBitmap.LockBits(new Rectangle(new Point(0, 0), retBitmap.Size), ImageLockMode.WriteOnly, PResult);
+            BitmapData bmD = null;
             try
             {
+                retBitmap = new Bitmap(swizzledOrLinear, MipmapSize, PResult);
+                bmD = retBitmap.LockBits(new Rectangle(new Point(0, 0), retBitmap.Size), ImageLockMode.WriteOnly, PResult);
                 if (TheResult != null)
                     Marshal.Copy(TheResult, 0, bmD.Scan0, MipmapSize * swizzledOrLinear * PixelWidthForCopying);
-                else return Nova.Properties.Resources.Nulled_Buffer;
+                else
+                {
+                    retBitmap.UnlockBits(bmD);
+                    retBitmap.Dispose();
+                    return Nova.Properties.Resources.Nulled_Buffer;
+                }
                 retBitmap.UnlockBits(bmD);
                 return retBitmap;
             }
             catch
             {
-                // Any failure during the copy is replaced by a new copy of the Not_Supported
-                // picture.
+                // Any failure in making the bitmap or copying into it, such as a pixel format
+                // with no value (Unknown), releases the bitmap and gives a new copy of the
+                // Not_Supported picture.
+                if (bmD != null)
+                    retBitmap.UnlockBits(bmD);
+                retBitmap.Dispose();
                 retBitmap = new Bitmap(Nova.Properties.Resources.Not_Supported);
             }
             return retBitmap;
@@ -292,13 +302,13 @@ namespace Nova.Raw_Data
                     ScanLineSize1bpp = 16;
                     break;
                 case BitmapFormat.P8:
-                    ScanLineSize1bpp = 32;
+                    ScanLineSize1bpp = 8;
                     break;
                 case BitmapFormat.Y8:
-                    ScanLineSize1bpp = 32;
+                    ScanLineSize1bpp = 8;
                     break;
                 case BitmapFormat.A8:
-                    ScanLineSize1bpp = 32;
+                    ScanLineSize1bpp = 8;
                     break;
                 case BitmapFormat.AY8:
                     ScanLineSize1bpp = 8;

@@ -39,8 +39,11 @@ namespace Nova.XNA
 
             timer.Start();
 
-            // Hook the idle event to constantly redraw our animation.
-            Application.Idle += delegate { Invalidate(); };
+            // Hook the idle event to constantly redraw our animation, until the control is
+            // disposed.
+            EventHandler Redraw = delegate { Invalidate(); };
+            Application.Idle += Redraw;
+            Disposed += delegate { Application.Idle -= Redraw; };
         }
 
         protected override void Draw()
@@ -132,6 +135,7 @@ namespace Nova.XNA
                 // face.
                 GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, vertices, 0, vertices.Length, indices, 0, indices.Length / 3);
             }
+            basicEffect.Dispose();
         }
     }
 }
