@@ -124,8 +124,10 @@ namespace Nova.Tests
             CollapsablePanel p = ShownPanel();
             Assert.Equal((int)NativeMethods.NCHITTEST.CAPTION, SendAt(p, WM_NCHITTEST, 100, 40));
             Assert.Equal((int)NativeMethods.NCHITTEST.BOTTOMRIGHT, SendAt(p, WM_NCHITTEST, 228, 188));
+            Assert.Equal((int)NativeMethods.NCHITTEST.CLIENT, SendAt(p, WM_NCHITTEST, 130, 110));
             p.Dock = DockStyle.Top;
             Rectangle b = p.Bounds;
+            Assert.Equal((int)NativeMethods.NCHITTEST.CLIENT, SendAt(p, WM_NCHITTEST, b.X + 50, b.Y + 60));
             Assert.Equal((int)NativeMethods.NCHITTEST.BOTTOM, SendAt(p, WM_NCHITTEST, b.X + 50, b.Bottom - 2));
             Assert.Equal((int)NativeMethods.NCHITTEST.BORDER, SendAt(p, WM_NCHITTEST, b.X + 50, b.Y + 1));
             p.Dock = DockStyle.Left;
@@ -165,6 +167,7 @@ namespace Nova.Tests
             CustomForm f = new CustomForm();
             f.Show();
             Assert.False(f.DesktopCompositionEnabled());
+            Assert.Equal(f.ClientSize, f.ClientRectangle.Size);
             Assert.Equal(Rectangle.FromLTRB(8, 20, 198, 160), CalcSize(f, true).Rect);
         }
 
@@ -211,6 +214,9 @@ namespace Nova.Tests
             Assert.Equal(new Point(20, 15), Box.ImageLocation);
             Box.ContextMenu.MenuItems[4].PerformClick();
             Assert.Equal(Point.Empty, Box.ImageLocation);
+            // A third of a notch zooms by a third of a notch's step, to 108 %.
+            Box.Mouse(MouseButtons.None, 0, 0, 40);
+            Assert.NotEqual(Color.Red.ToArgb(), Pixel(Box, 12, 12).ToArgb());
         }
 
         class CrumbBar : PotentialCrumbBar

@@ -15,6 +15,7 @@ namespace Lizard.Windows.Native
         /// <summary>Windows' non-client hit-test codes.</summary>
         public enum NCHITTEST
         {
+            CLIENT = 1,
             CAPTION = 2,
             LEFT = 10,
             RIGHT = 11,

@@ -55,6 +55,9 @@ namespace Potential_UI.Controls
         /// Size of the control when not Collapsed.
         internal int SavedHeight, SavedWidth;
 
+        /// The dock options menu last shown.
+        private PotentialContextMenu DockMenu;
+
         #endregion
 
         #endregion
@@ -166,6 +169,7 @@ namespace Potential_UI.Controls
             Rectangle CBottomLeft = new Rectangle(X, (Y + Height) - 4, 4, 4);
             Rectangle CBottomRight = new Rectangle((X + Width) - 4, (Y + Height) - 4, 4, 4);
             Rectangle HBottom = new Rectangle(X + 4, (Y + Height) - 4, Width - 8, 4);
+            Rectangle Client = Parent.RectangleToClient(RectangleToScreen(ClientRectangle));
 
             // Each matching test overwrites m.Result, so later tests win on overlap. The right
             // edge band, for instance, overrides the last 4 pixels of the caption.
@@ -187,6 +191,8 @@ namespace Potential_UI.Controls
                     // from the bottom.
                     m.Result = new IntPtr((int)NativeMethods.NCHITTEST.BORDER); //a plain border, no moving or sizing.
                 }
+                // The client area is the control's own, so its mouse messages reach it.
+                if (Client.Contains(MPos)) m.Result = new IntPtr((int)NativeMethods.NCHITTEST.CLIENT);
                 if (HTop.Contains(MPos))
                 {
                     if (Dock == DockStyle.Bottom || Dock == DockStyle.None) m.Result = new IntPtr((int)NativeMethods.NCHITTEST.TOP);
@@ -247,7 +253,10 @@ namespace Potential_UI.Controls
             if (Options.Contains(MousePoint))
             {
                 DockUserControl ctex = new DockUserControl();
-                PotentialContextMenu ConMenu = new PotentialContextMenu(ctex);
+                // The menu shown before, with its hosted control, is done with; it is released
+                // only now, as Mono's message loop may still refer to it once closed.
+                if (DockMenu != null) DockMenu.Dispose();
+                PotentialContextMenu ConMenu = DockMenu = new PotentialContextMenu(ctex);
                 Point loc = new Point(ScreenPoint.X, ScreenPoint.Y);
                 ConMenu.Show(loc);
                 /// This is hooked up so that when you close the drop down, the final settings in the selection are observed such as the dock style.
@@ -454,13 +463,13 @@ namespace Potential_UI.Controls
                 // The order matters: first the frame fill, then BackColor over the caption band,
                 // then the gradient shape on top. The band reaches one pixel past each side, so
                 // the area outside the rounded corners shows BackColor.
-                g.FillRegion(new SolidBrush(FillColor), cliRegion);
-                g.FillRectangle(new SolidBrush(BackColor), new Rectangle(-1, -1, Width + 2, 22));
+                using (SolidBrush Fill = new SolidBrush(FillColor)) g.FillRegion(Fill, cliRegion);
+                using (SolidBrush Back = new SolidBrush(BackColor)) g.FillRectangle(Back, new Rectangle(-1, -1, Width + 2, 22));
                 g.FillPath(CaptionBrush, WindowShape);
 
                 #region Draw the caption text
                 // Drawn before the buttons, so the buttons paint over long text.
-                g.DrawString(Text, Font, new SolidBrush(TextColor), new PointF(0, 4));
+                using (SolidBrush TextBrush = new SolidBrush(TextColor)) g.DrawString(Text, Font, TextBrush, new PointF(0, 4));
 
                 #region - Define the arrow shapes for expanded and collapsed states -
 
@@ -484,7 +493,7 @@ namespace Potential_UI.Controls
                 if (Dock == DockStyle.None)
                 {
 
-                    g.DrawRectangle(new Pen(Color.White, 1.0f), new Rectangle(Width - 16, 5, 10, 10));
+                    g.DrawRectangle(Pens.White, new Rectangle(Width - 16, 5, 10, 10));
                     if (Collapsed)
                         g.FillPolygon(Brushes.White, PointArray);
                     else
@@ -492,7 +501,7 @@ namespace Potential_UI.Controls
                 }
                 else
                 {
-                    g.DrawRectangle(new Pen(Color.Gray, 1.0f), new Rectangle(Width - 16, 5, 10, 10));
+                    g.DrawRectangle(Pens.Gray, new Rectangle(Width - 16, 5, 10, 10));
                     if (Collapsed)
                         g.FillPolygon(Brushes.Gray, PointArray);
                     else
@@ -501,7 +510,7 @@ namespace Potential_UI.Controls
                 // The options button is a box with a filled 3-pixel top bar, at the same Width-28
                 // spot the mouse-down handler tests.
                 Rectangle Resize = new Rectangle(Width - 28, 5, 10, 10);
-                g.DrawRectangle(new Pen(Color.White, 1.0f), Resize);
+                g.DrawRectangle(Pens.White, Resize);
                 g.FillRectangle(Brushes.White, new Rectangle(Width - 28, 5, 10, 3));
 
                 #endregion
@@ -510,10 +519,10 @@ namespace Potential_UI.Controls
                 /// The close button, only displayed when CloseButton is true.
                 if (CloseButton)
                 {
-                    g.DrawLine(new Pen(Brushes.White, 1.0f), new Point(Width - 38, 7), new Point(Width - 33, 12));
-                    g.DrawLine(new Pen(Brushes.White, 1.0f), new Point(Width - 38, 12), new Point(Width - 33, 7));
+                    g.DrawLine(Pens.White, new Point(Width - 38, 7), new Point(Width - 33, 12));
+                    g.DrawLine(Pens.White, new Point(Width - 38, 12), new Point(Width - 33, 7));
                     Rectangle Closebutton = new Rectangle(Width - 40, 5, 10, 10);
-                    g.DrawRectangle(new Pen(Color.White, 1.0f), Closebutton);
+                    g.DrawRectangle(Pens.White, Closebutton);
                 }
                 #endregion
 
@@ -532,6 +541,7 @@ namespace Potential_UI.Controls
             {
                 if (g != null)
                     g.Dispose();
+                cliRegion.Dispose();
             }
 
             // Released after the Graphics is disposed, since that Graphics was made from this DC.

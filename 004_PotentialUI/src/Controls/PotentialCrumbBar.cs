@@ -126,10 +126,13 @@ namespace Potential_UI.Controls
                 if (Enabled == true)
                 {
 
-                    e.Graphics.FillRectangle(NormalBrush(), TxtB);
+                    using (LinearGradientBrush Normal = NormalBrush())
+                        e.Graphics.FillRectangle(Normal, TxtB);
 
-                    e.Graphics.DrawString(NavItem.Text, Font, new SolidBrush(ForeColor), TxtB, SF);
+                    using (SolidBrush TextBrush = new SolidBrush(ForeColor))
+                        e.Graphics.DrawString(NavItem.Text, Font, TextBrush, TxtB, SF);
                 }
+                SF.Dispose();
                 
                 Width += NavItem.Width;
             }

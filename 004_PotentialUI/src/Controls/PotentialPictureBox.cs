@@ -82,14 +82,14 @@ namespace Potential_UI.Controls
         {
             if (e.Delta > 0)
             {
-                // A notch of 120 builds "0.240", adding 0.24. A notch of -120 builds "-0.240",
-                // subtracting 0.24.
-                Multiplier += double.Parse("0." + (e.Delta * 2).ToString(), CultureInfo.InvariantCulture);
+                // A notch of 120 adds 0.24 and a notch of -120 subtracts 0.24; a part of a notch
+                // zooms by that part.
+                Multiplier += e.Delta * 2 / 1000d;
 
             }
             else if (e.Delta < 0)
             {
-                Multiplier += double.Parse("-0." + ((e.Delta * 2) / -1).ToString(), CultureInfo.InvariantCulture);
+                Multiplier += e.Delta * 2 / 1000d;
             }
 
             Refresh();
@@ -161,18 +161,20 @@ namespace Potential_UI.Controls
             }
 
             StringFormat format = new StringFormat();
+            SolidBrush TextBrush = new SolidBrush(ForeColor);
 
             format.Alignment = StringAlignment.Near;
             format.LineAlignment = StringAlignment.Far;
             e.Graphics.DrawString(((int)(Multiplier * 100)).ToString() + "%", Font,
-                new SolidBrush(ForeColor), ClientRectangle, format);
+                TextBrush, ClientRectangle, format);
 
             format.Alignment = StringAlignment.Far;
             format.LineAlignment = StringAlignment.Far;
             e.Graphics.DrawString("(" + ImageLocation.X.ToString() + ", " + ImageLocation.Y.ToString() + ")", Font,
-                new SolidBrush(ForeColor), ClientRectangle, format);
+                TextBrush, ClientRectangle, format);
 
             format.Dispose();
+            TextBrush.Dispose();
         }
 
         private void clickReset(object sender, EventArgs e)

@@ -112,6 +112,7 @@ namespace Potential_UI.Controls
             path.AddRectangles(rectanglesR1);
             var baseRegion = new System.Drawing.Region(path);
             canvas.FillRegion(brighter, baseRegion);
+            path.Dispose();
             path = new System.Drawing.Drawing2D.GraphicsPath();
             path.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
             path.AddEllipse(leftGloss);
@@ -120,7 +121,9 @@ namespace Potential_UI.Controls
             // Gloss is drawn over the base fill and the text after it, so the label stays above
             // the semi-transparent shine.
             canvas.FillPath(gloss, path);
-            canvas.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), this.ClientRectangle, strFormat);                    
+            using (var text = new SolidBrush(this.ForeColor))
+                canvas.DrawString(this.Text, this.Font, text, this.ClientRectangle, strFormat);
+            canvas.Dispose(); brighter.Dispose(); gloss.Dispose(); strFormat.Dispose(); path.Dispose(); baseRegion.Dispose();
         }
 
         public void PaintMouseDown()
@@ -153,13 +156,16 @@ namespace Potential_UI.Controls
             path.AddRectangles(rectanglesR1);
             var baseRegion = new System.Drawing.Region(path);
             canvas.FillRegion(brighter, baseRegion);
+            path.Dispose();
             path = new System.Drawing.Drawing2D.GraphicsPath();
             path.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
             path.AddEllipse(leftGloss);
             path.AddEllipse(rightGloss);
             path.AddRectangle(topGloss);
             canvas.FillPath(gloss, path);
-            canvas.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), this.ClientRectangle, strFormat);
+            using (var text = new SolidBrush(this.ForeColor))
+                canvas.DrawString(this.Text, this.Font, text, this.ClientRectangle, strFormat);
+            canvas.Dispose(); brighter.Dispose(); gloss.Dispose(); strFormat.Dispose(); path.Dispose(); baseRegion.Dispose();
         }
         
         protected override void OnPaint(PaintEventArgs pe)
@@ -196,16 +202,18 @@ namespace Potential_UI.Controls
             path.AddRectangles(rectanglesR1);
             var baseRegion = new System.Drawing.Region(path);
             pe.Graphics.FillRegion(brighter, baseRegion);
+            path.Dispose();
             path = new System.Drawing.Drawing2D.GraphicsPath();
             path.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
             path.AddEllipse(leftGloss);
             path.AddEllipse(rightGloss);
             path.AddRectangle(topGloss);
             pe.Graphics.FillPath(gloss, path);
-            pe.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), this.ClientRectangle, strFormat);
+            using (var text = new SolidBrush(this.ForeColor))
+                pe.Graphics.DrawString(this.Text, this.Font, text, this.ClientRectangle, strFormat);
             // The base call comes after drawing so Paint subscribers draw over the button face.
             base.OnPaint(pe);
-            strFormat.Dispose();            
+            strFormat.Dispose(); brighter.Dispose(); gloss.Dispose(); path.Dispose(); baseRegion.Dispose();
         }
 
         /// <summary> 

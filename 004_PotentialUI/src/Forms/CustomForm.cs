@@ -16,7 +16,7 @@ namespace Potential_UI.Forms
     public class CustomForm : Form
     {
         [Browsable(false)]
-        public Rectangle ClientRectangle { get; protected set; }
+        public new Rectangle ClientRectangle { get { return base.ClientRectangle; } }
 
         /// <summary>
         /// This must match the value set in the constructor, or the designer will write the
@@ -55,7 +55,11 @@ namespace Potential_UI.Forms
             {
 
                 IntPtr Result = IntPtr.Zero;
-                IntPtr CallProcedure = API.DwmDefWindowProc(m.HWnd, m.Msg, m.WParam, m.LParam, out Result);
+                // As in DesktopCompositionEnabled, the composition API is only called from
+                // version 6 on, where it exists.
+                IntPtr CallProcedure = FALSE;
+                if (Environment.OSVersion.Version.Major > 5)
+                    CallProcedure = API.DwmDefWindowProc(m.HWnd, m.Msg, m.WParam, m.LParam, out Result);
 
                 // When composition handles the message, its result is returned and the form's own
                 // handling is skipped.
