@@ -113,9 +113,8 @@ namespace Halo_2_Beta_Map.Map
 		/// </summary>
 		public void SetData(int MetaOffset, int FileSize, int SecondaryMagic)
 		{
-            // After this call, VirtualMetaOffset reads 0, and MetaOffsetInMemory holds the
-            // recomputed virtual value.
-            this.VirtualMetaOffset = 0;
+            // VirtualMetaOffset and MetaOffsetInMemory both take the recomputed virtual value.
+            this.VirtualMetaOffset = MetaOffset + SecondaryMagic;
 			this.MetaOffsetInMemory = (uint)(MetaOffset + SecondaryMagic);
 			this.MetaOffset 		= MetaOffset;
 			this.Size 				= FileSize;
