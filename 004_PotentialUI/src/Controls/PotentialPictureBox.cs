@@ -80,17 +80,9 @@ namespace Potential_UI.Controls
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            if (e.Delta > 0)
-            {
-                // A notch of 120 adds 0.24 and a notch of -120 subtracts 0.24; a part of a notch
-                // zooms by that part.
-                Multiplier += e.Delta * 2 / 1000d;
-
-            }
-            else if (e.Delta < 0)
-            {
-                Multiplier += e.Delta * 2 / 1000d;
-            }
+            // A notch of 120 adds 0.24 and a notch of -120 subtracts 0.24; a part of a notch
+            // zooms by that part.
+            Multiplier += e.Delta * 2 / 1000d;
 
             Refresh();
             base.OnMouseWheel(e);
