@@ -1,5 +1,5 @@
 // Stand-in for the outside library Lizard.Windows.Native, which no registry serves: only the
-// members that 004_PotentialUI calls. There is no user32 here, so the window functions do their
+// members that PotentialUI calls. There is no user32 here, so the window functions do their
 // work through Windows Forms (and, under Mono, its own window objects).
 using System;
 using System.Collections.Generic;
