@@ -238,9 +238,8 @@ namespace Potential_UI.Controls
             Point MousePoint = Parent.PointToClient(new Point(m.LParam.ToInt32())); //the mouse position relative to the parent control.
 
             // Button rectangles in parent coordinates, matching the drawn ones at Width-40,
-            // Width-28 and Width-16, y 5. The one named Resize covers where the close button is
-            // drawn, and Options covers the drawn dock button.
-            Rectangle Resize = new Rectangle(X + Width - 40, Y + 5, 10, 10);
+            // Width-28 and Width-16, y 5: close, dock options and collapse.
+            Rectangle Close = new Rectangle(X + Width - 40, Y + 5, 10, 10);
             Rectangle Minimize = new Rectangle(X + Width - 16, Y + 5, 10, 10);
             Rectangle Options = new Rectangle(X + Width - 28, Y + 5, 10, 10);
 
@@ -287,7 +286,7 @@ namespace Potential_UI.Controls
                 return; //this command does everything I wanted it to do, so I return now because no further analisis of the message is needed.
             }
             /// Close the control as long as the close button has been enabled.
-            if (Resize.Contains(MousePoint) && CloseButton == true)
+            if (Close.Contains(MousePoint) && CloseButton == true)
             {
                 // Dispose removes the panel from its parent, so the handler returns at once
                 // without touching the handle again.
@@ -380,35 +379,26 @@ namespace Potential_UI.Controls
 
             #region - Create the Client, and non-client region coords, for drawing - 
 
-            /// The Bounds region defining the client area (will not be cleared during non-client area painting.
-            Region cliRegion;
-            Rectangle clientRegion;
+            /// The frame around the client area, which non-client painting fills; the client area is left alone.
+            Region FrameRegion;
 
             if (DrawEdges)
             {
-                /// The client region
-                clientRegion = new Rectangle(WindowRegion.Rect.X + 2, WindowRegion.Rect.Y + 20, WindowRegion.Rect.Width - 4, WindowRegion.Rect.Height - 22);
-                RectangleToClient(clientRegion);
-                // cliRegion is the frame alone: the whole window minus the client rectangle, in
-                // window coordinates from 0,0. Filling it paints the edges without touching the
-                // client area.
-                cliRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, WindowRegion.Rect.Height));
-                cliRegion.Exclude(new Rectangle(2, 20, WindowRegion.Rect.Width - 4, WindowRegion.Rect.Height - 22));
+                // The whole window minus the client rectangle, in window coordinates from 0,0.
+                FrameRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, WindowRegion.Rect.Height));
+                FrameRegion.Exclude(new Rectangle(2, 20, WindowRegion.Rect.Width - 4, WindowRegion.Rect.Height - 22));
             }
             else
             {
-                /// The client region
-                clientRegion = new Rectangle(WindowRegion.Rect.X, WindowRegion.Rect.Y, WindowRegion.Rect.Width, WindowRegion.Rect.Height - 20);
-                RectangleToClient(clientRegion);
                 if (!Collapsed)
                 {
-                    cliRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, WindowRegion.Rect.Height));
-                    cliRegion.Exclude(new Rectangle(0, 20, WindowRegion.Rect.Width, WindowRegion.Rect.Height - 20));
+                    FrameRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, WindowRegion.Rect.Height));
+                    FrameRegion.Exclude(new Rectangle(0, 20, WindowRegion.Rect.Width, WindowRegion.Rect.Height - 20));
                 }
                 else
                 {
                     /// Collapsed, only the non-client area is valid.
-                    cliRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, 20));
+                    FrameRegion = new Region(new Rectangle(0, 0, WindowRegion.Rect.Width, 20));
                 }
             }
             #endregion
@@ -463,7 +453,7 @@ namespace Potential_UI.Controls
                 // The order matters: first the frame fill, then BackColor over the caption band,
                 // then the gradient shape on top. The band reaches one pixel past each side, so
                 // the area outside the rounded corners shows BackColor.
-                using (SolidBrush Fill = new SolidBrush(FillColor)) g.FillRegion(Fill, cliRegion);
+                using (SolidBrush Fill = new SolidBrush(FillColor)) g.FillRegion(Fill, FrameRegion);
                 using (SolidBrush Back = new SolidBrush(BackColor)) g.FillRectangle(Back, new Rectangle(-1, -1, Width + 2, 22));
                 g.FillPath(CaptionBrush, WindowShape);
 
@@ -509,8 +499,8 @@ namespace Potential_UI.Controls
                 }
                 // The options button is a box with a filled 3-pixel top bar, at the same Width-28
                 // spot the mouse-down handler tests.
-                Rectangle Resize = new Rectangle(Width - 28, 5, 10, 10);
-                g.DrawRectangle(Pens.White, Resize);
+                Rectangle Options = new Rectangle(Width - 28, 5, 10, 10);
+                g.DrawRectangle(Pens.White, Options);
                 g.FillRectangle(Brushes.White, new Rectangle(Width - 28, 5, 10, 3));
 
                 #endregion
@@ -541,7 +531,7 @@ namespace Potential_UI.Controls
             {
                 if (g != null)
                     g.Dispose();
-                cliRegion.Dispose();
+                FrameRegion.Dispose();
             }
 
             // Released after the Graphics is disposed, since that Graphics was made from this DC.
