@@ -11,21 +11,20 @@ namespace Potential_UI.Controls
 	public partial class DockUserControl : UserControl
 	{
 		/// <summary>
-		/// This field hides the inherited Dock property, so storing a choice never re-docks this
-		/// control itself.
+		/// The dock style chosen for the parent control; this control itself is never re-docked.
 		/// </summary>
-		private DockStyle Dock;
+		private DockStyle styleDock;
 
 		/// <summary>
 		/// The StyleDock Property.
 		/// </summary>
 		public DockStyle StyleDock
 		{
-			get{ return this.Dock; }
+			get{ return this.styleDock; }
 			// The choice is stored before the hosting menu closes.
 			protected set
 			{
-				this.Dock = value;
+				this.styleDock = value;
 
 				// The type must match exactly, so a menu derived from PotentialContextMenu is left
 				// open.
