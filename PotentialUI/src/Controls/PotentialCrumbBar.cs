@@ -66,22 +66,21 @@ namespace Potential_UI.Controls
                 return;
             }
             Point MP = this.PointToClient(Control.MousePosition);
-            // Running x offset, which hides the control's Width property here. Items sit left to
-            // right with no gaps: widths 64 and 64 give spans 0–63 and 64–127.
-            int Width = 0;
+            // Running x offset. Items sit left to right with no gaps: widths 64 and 64 give spans
+            // 0–63 and 64–127.
+            int X = 0;
 
             Rectangle[] ItemBounds = new Rectangle[this.Items.Count];
             int i = 0;
 
             foreach (CrumbBarItem NavItem in this.Items)
             {
-                ItemBounds[i] = new Rectangle(Width, 0, NavItem.Width, 24);
+                ItemBounds[i] = new Rectangle(X, 0, NavItem.Width, 24);
 
-                Width += NavItem.Width;
+                X += NavItem.Width;
                 i += 1;
             }
 
-            i = 0;
             for (i = 0; i < ItemBounds.Length; i++)
             {
                 if (ItemBounds[i].Contains(MP))
@@ -97,7 +96,7 @@ namespace Potential_UI.Controls
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
 
-            int Width = 0;
+            int X = 0;
 
             if (Items == null)
             {
@@ -106,10 +105,7 @@ namespace Potential_UI.Controls
 
             foreach (CrumbBarItem NavItem in this.Items)
             {
-                int i = this.Items.IndexOf(NavItem);
-
-
-                Rectangle TxtB = new Rectangle(Width, 0, NavItem.Width, 24);
+                Rectangle TxtB = new Rectangle(X, 0, NavItem.Width, 24);
                 StringFormat SF = new StringFormat();
                 SF.Trimming = StringTrimming.Character;
                 // NoWrap with character trimming keeps each label on one line, cut to the item's
@@ -134,7 +130,7 @@ namespace Potential_UI.Controls
                 }
                 SF.Dispose();
                 
-                Width += NavItem.Width;
+                X += NavItem.Width;
             }
 
             base.OnPaint(e);
