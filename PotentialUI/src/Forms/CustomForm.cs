@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Runtime;
 using System.Runtime.InteropServices;
 using Potential_UI.Classes;
 
@@ -92,24 +91,17 @@ namespace Potential_UI.Forms
 
         private void WM_NCCALCSIZE(ref Message m)
         {
-            int X = Location.X;
-            int Y = Location.Y;
-            int Width = Size.Width;
-            int Height = Size.Height;
-
-
             // The rectangles are only passed when wParam is TRUE. rect0 is the proposed client
             // area. Shrinking it by 20 at the top, 8 on the left and 2 on the right leaves that
             // margin as frame. The bottom stays at the window edge.
             if (m.WParam == TRUE)
             {
 
-             API.NCCALCSIZE_PARAMS add = (API.NCCALCSIZE_PARAMS)Marshal.PtrToStructure(m.LParam, typeof(API.NCCALCSIZE_PARAMS));
-                add.rect0.Top += 20;
-                add.rect0.Bottom += 0;            
-                add.rect0.Left += 8;
-                add.rect0.Right += -2;
-                 Marshal.StructureToPtr(add, m.LParam, true);
+                API.NCCALCSIZE_PARAMS Params = (API.NCCALCSIZE_PARAMS)Marshal.PtrToStructure(m.LParam, typeof(API.NCCALCSIZE_PARAMS));
+                Params.rect0.Top += 20;
+                Params.rect0.Left += 8;
+                Params.rect0.Right -= 2;
+                Marshal.StructureToPtr(Params, m.LParam, true);
             }
 
         }
