@@ -44,8 +44,6 @@ namespace Potential_UI.Controls
 
         private Image displayImg;
 
-        ContextMenu Menu = new ContextMenu();
-
         public PotentialPictureBox()
         {
             ImageLocation = new Point(0, 0);
@@ -65,9 +63,6 @@ namespace Potential_UI.Controls
             ContextMenu.MenuItems.Add(new MenuItem("200%", click200));
             ContextMenu.MenuItems.Add(new MenuItem("300%", click300));
             ContextMenu.MenuItems.Add(new MenuItem("Reset", clickReset));
-
-            ContextMenu = ContextMenu;
-
         }
 
         protected override void OnMouseEnter(EventArgs e)
