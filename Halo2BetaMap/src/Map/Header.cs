@@ -78,7 +78,7 @@ namespace Halo_2_Beta_Map.Map
             }
         #endregion
 
-        #region Fiels and Properties
+        #region Fields and Properties
 		/// <summary>
 		/// This constructor never sets Renamer, ScenarioName or the FileTable properties.
 		/// </summary>

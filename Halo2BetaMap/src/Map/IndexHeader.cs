@@ -25,7 +25,7 @@ namespace Halo_2_Beta_Map.Map
 
             // The index entries start right after the 20-byte header. For example, a header at
             // 1000 puts the index at 1020.
-            IndexOffset = IndexHeaderOffset + 20;
+            IndexOffset = IndexHeaderOffset + IndexHeaderSize;
 
 			// OpenIO reopens the file and resets the position, so the seek below has to come after
 			// it.
