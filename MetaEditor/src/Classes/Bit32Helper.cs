@@ -44,7 +44,7 @@ namespace MetaEditor.Classes
                     if (Check <= 0)
                     {
                         Bits[i] = true;
-                        value -= ushort.Parse(Math.Pow(2, i).ToString());
+                        value -= (ushort)Math.Pow(2, i);
                     }
                     else
                     {
