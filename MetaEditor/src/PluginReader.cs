@@ -70,8 +70,8 @@ namespace MetaEditor
             // GetControls runs on a thread-pool thread through the delegate's BeginInvoke. The map
             // reads and control building therefore happen off the UI thread, and the result is
             // handed to LoadMetaAsyncCallback.
-            LoadMeta X = new LoadMeta(GetControls);
-            X.BeginInvoke(ReflexNode,
+            LoadMeta Loader = new LoadMeta(GetControls);
+            Loader.BeginInvoke(ReflexNode,
                           ChunkNumber,
                           true,
                           new AsyncCallback(LoadMetaAsyncCallback),
@@ -84,14 +84,14 @@ namespace MetaEditor
             // The async result is cast back to the remoting AsyncResult to recover the delegate,
             // because EndInvoke must be called on the same delegate instance that started the
             // call.
-            LoadMeta L = ((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate as LoadMeta;
+            LoadMeta Loader = ((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate as LoadMeta;
             // EndInvoke rethrows any exception that escaped GetControls, including one rethrown
             // after the user chooses to see it. Nothing above this thread-pool callback would
             // catch it, so it is shown here and the panel is left as it was.
             Control[] ChildControls;
             try
             {
-                ChildControls = L.EndInvoke(ar);
+                ChildControls = Loader.EndInvoke(ar);
             }
             catch (Exception X)
             {
@@ -828,7 +828,7 @@ namespace MetaEditor
                 if (Tag.TypeMetaOffset != -1)
                 {
                     Map.IO.MapStream.Position = Tag.TypeMapOffset;
-                    string TagDataType = new string(Map.IO.In.ReadChars(4));
+                    Map.IO.In.ReadChars(4);
                 }
                 if (Tag.IdentMetaOffset != -1)
                 {
@@ -838,7 +838,7 @@ namespace MetaEditor
                 if (Tag.VirtualMetaOffset != -1)
                 {
                     Map.IO.MapStream.Position = Tag.VirtualMapOffset;
-                    Int32 vpointer = Map.IO.In.ReadInt32();
+                    Map.IO.In.ReadInt32();
                 }
             }
             else
@@ -854,7 +854,7 @@ namespace MetaEditor
                 if (Tag.TypeMetaOffset != -1)
                 {
                     Map.IO.MapStream.Position = Tag.TypeMapOffset;
-                    string TagDataType = new String(new ASCIIEncoding().GetChars(Map.IO.In.ReadBytes(4)));
+                    Map.IO.In.ReadBytes(4);
                 }
                 if (Tag.IdentMetaOffset != -1)
                 {
@@ -864,7 +864,7 @@ namespace MetaEditor
                 if (Tag.VirtualMetaOffset != -1)
                 {
                     Map.IO.MapStream.Position = Tag.VirtualMapOffset;
-                    Int32 vpointer = Map.IO.In.ReadInt32();
+                    Map.IO.In.ReadInt32();
                 }
             }
             // An ident of -1 is shown as a null reference, and TagType is set to four 0xFF bytes.
