@@ -31,7 +31,7 @@ namespace Nova.Tests
                 {
                     foreach (MessageBoxTemplate Box in Application.OpenForms.OfType<MessageBoxTemplate>().ToArray())
                     {
-                        Shown.Add(Box.LableOption1.Text);
+                        Shown.Add(Box.LabelOption1.Text);
                         new[] { Box.ButtonOpt1, Box.ButtonOpt2, Box.ButtonOpt3 }.First(b => b.Visible && b.Text == Button).PerformClick();
                     }
                 };
@@ -188,7 +188,7 @@ namespace Nova.Tests
                         if (Box == null) return;
                         Visible = Box.Icon.Visible;
                         HasImage = Box.Icon.Image != null;
-                        TextAtIcon = Box.LableOption1.Location == Box.Icon.Location;
+                        TextAtIcon = Box.LabelOption1.Location == Box.Icon.Location;
                         Box.ButtonOpt1.PerformClick();
                     };
                     Timer.Start();

@@ -18,10 +18,10 @@ namespace Nova.Classes
             MessageBoxTemplate m = new MessageBoxTemplate();
             m.StartPosition = FormStartPosition.CenterScreen;
             m.Text = string.Empty;
-            m.LableOption1.Text = Text;
+            m.LabelOption1.Text = Text;
             // The label takes the icon's position so that, with the icon hidden, no blank gap is
             // left before the text.
-            m.LableOption1.Location = m.Icon.Location;
+            m.LabelOption1.Location = m.Icon.Location;
             m.Icon.Visible = false;
 
             m.ButtonOpt1.DialogResult = DialogResult.OK;
@@ -37,8 +37,8 @@ namespace Nova.Classes
             MessageBoxTemplate m = new MessageBoxTemplate();
             m.StartPosition = FormStartPosition.CenterScreen;
             m.Text = Caption;
-            m.LableOption1.Text = Text;
-            m.LableOption1.Location = m.Icon.Location;
+            m.LabelOption1.Text = Text;
+            m.LabelOption1.Location = m.Icon.Location;
             m.Icon.Visible = false;
 
             m.ButtonOpt1.DialogResult = DialogResult.OK;
@@ -52,7 +52,7 @@ namespace Nova.Classes
             MessageBoxTemplate m = new MessageBoxTemplate();
             m.StartPosition = FormStartPosition.CenterScreen;
             m.Text = Caption;
-            m.LableOption1.Text = Text;
+            m.LabelOption1.Text = Text;
 
             // Info, Warning and Error keep the icon and label where the template places them.
             switch (Icon)
@@ -62,7 +62,7 @@ namespace Nova.Classes
                 case MessageBoxIcon.Error: { m.Icon.Image = Nova.Properties.Resources._49; } break;
                 case MessageBoxIcon.None:
                     {
-                        m.LableOption1.Location = m.Icon.Location;
+                        m.LabelOption1.Location = m.Icon.Location;
                         m.Icon.Visible = false;
                     }
                     break;

@@ -9,7 +9,7 @@ namespace Nova.Forms
     /// </summary>
     public class MessageBoxTemplate : Form
     {
-        public Label LableOption1 = new Label();
+        public Label LabelOption1 = new Label();
         /// <summary>The message's icon. It hides the window's own Icon.</summary>
         public new PictureBox Icon = new PictureBox();
         public Button ButtonOpt1 = new Button();
@@ -26,7 +26,7 @@ namespace Nova.Forms
 
             Icon.SetBounds(14, 14, 32, 32);
             Icon.SizeMode = PictureBoxSizeMode.Zoom;
-            LableOption1.SetBounds(58, 14, 330, 70);
+            LabelOption1.SetBounds(58, 14, 330, 70);
 
             // Laid out right to left, so the buttons shown line up at the right edge with
             // ButtonOpt1 first.
@@ -39,7 +39,7 @@ namespace Nova.Forms
                 b.Visible = false;
                 Buttons.Controls.Add(b);
             }
-            Controls.AddRange(new Control[] { Icon, LableOption1, Buttons });
+            Controls.AddRange(new Control[] { Icon, LabelOption1, Buttons });
         }
     }
 }

@@ -11,9 +11,9 @@ namespace Nova.Raw_Data {
         #endregion
 
         #region Constructors
-        public Model(int RefelxiveStart, IO IO) {
+        public Model(int ReflexiveStart, IO IO) {
             IO.OpenIO();
-            IO.MapStream.Position = RefelxiveStart + 0x40;
+            IO.MapStream.Position = ReflexiveStart + 0x40;
             int pRawOffset = IO.In.ReadInt32();
             // pRawOffset is passed by ref, so RawDataOffset takes the value as it stands after
             // RawLocator returns.

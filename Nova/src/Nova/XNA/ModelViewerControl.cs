@@ -13,7 +13,7 @@ using Microsoft.Xna.Framework.Input;
 namespace Nova.XNA
 {
     /// <summary>
-    /// Custom control uses the XNAForm graphics device to display a rotating
+    /// Custom control uses the GraphicsDeviceControl graphics device to display a rotating
     /// coloured cube.
     /// </summary>
     class ModelViewerControl : GraphicsDeviceControl
@@ -26,7 +26,7 @@ namespace Nova.XNA
 
             base.OnMouseEnter(e);
         }
-        public VertexElement[] Vertecies { get; set; }
+        public VertexElement[] VertexElements { get; set; }
         Stopwatch timer;
         float updateTimes;
 
