@@ -263,58 +263,58 @@ namespace Nova.Raw_Data
         /// <remarks>Drawing.Image.GetPixelFormatSize() wasn't quite correct- AY8 for example is defined as 16 bits when it's actually 8</remarks>
         public static int GetBitsPerPixel(int FormatInt)
         {
-            int ScanLineSize1bpp = 1;
+            int BitsPerPixel = 1;
             // The cast does not validate, so numbers with no case, Lightmap included, return the
             // initial value of 1.
             switch ((BitmapFormat)FormatInt)
             {
                 case BitmapFormat.DXT1:
                     // DXT1 stores 16 pixels in an 8-byte block: 64 / 16 = 4 bits per pixel.
-                    ScanLineSize1bpp = 4;
+                    BitsPerPixel = 4;
                     break;
                 case BitmapFormat.DXT3:
                     // DXT3 stores 16 pixels in a 16-byte block: 128 / 16 = 8 bits per pixel.
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
                 case BitmapFormat.DXT5:
                     // DXT5 uses the same 16-byte block as DXT3, so it is also 8 bits per pixel.
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
                 case BitmapFormat.A8R8G8B8:
-                    ScanLineSize1bpp = 32;
+                    BitsPerPixel = 32;
                     break;
                 case BitmapFormat.X8R8G8B8:
-                    ScanLineSize1bpp = 32;
+                    BitsPerPixel = 32;
                     break;
                 case BitmapFormat.A4R4G4B4:
-                    ScanLineSize1bpp = 16;
+                    BitsPerPixel = 16;
                     break;
                 case BitmapFormat.Unknown:
-                    ScanLineSize1bpp = 16;
+                    BitsPerPixel = 16;
                     break;
                 case BitmapFormat.A1R5G5B5:
-                    ScanLineSize1bpp = 16;
+                    BitsPerPixel = 16;
                     break;
                 case BitmapFormat.R5G6B5:
-                    ScanLineSize1bpp = 16;
+                    BitsPerPixel = 16;
                     break;
                 case BitmapFormat.A8Y8:
-                    ScanLineSize1bpp = 16;
+                    BitsPerPixel = 16;
                     break;
                 case BitmapFormat.P8:
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
                 case BitmapFormat.Y8:
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
                 case BitmapFormat.A8:
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
                 case BitmapFormat.AY8:
-                    ScanLineSize1bpp = 8;
+                    BitsPerPixel = 8;
                     break;
             }
-            return ScanLineSize1bpp;
+            return BitsPerPixel;
         }
     }
 }
