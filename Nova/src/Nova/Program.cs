@@ -28,11 +28,6 @@ namespace Nova {
                     sReader = new StreamReader(ResponseStream);
                     // Only the first line of the response is used as the version.
                     UpdateVersion = sReader.ReadLine().Trim();
-                    sReader.Close();
-                    ResponseStream.Close();
-                    Response.Close();
-                    sReader.Dispose();
-                    ResponseStream.Dispose();
                 }
             }
             catch {
