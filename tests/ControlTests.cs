@@ -53,13 +53,13 @@ namespace Nova.Tests
 
         class MousedSweetButton : SweetButton
         {
-            public void Enter() { OnMouseEnter(EventArgs.Empty); }
+            public void MouseEnters() { OnMouseEnter(EventArgs.Empty); }
             public void Press(bool Down)
             {
                 MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
                 if (Down) OnMouseDown(e); else OnMouseUp(e);
             }
-            public void Leave() { OnMouseLeave(EventArgs.Empty); }
+            public void MouseLeaves() { OnMouseLeave(EventArgs.Empty); }
 
             /// <summary>The blue of the face's middle, as the screen shows it.</summary>
             public int Blue()
@@ -82,13 +82,13 @@ namespace Nova.Tests
             f.Show();
             Application.DoEvents();
             int Normal = b.Blue();
-            b.Enter();
+            b.MouseEnters();
             int Hover = b.Blue();
             b.Press(true);
             int Pressed = b.Blue();
             b.Press(false);
             int Released = b.Blue();
-            b.Leave();
+            b.MouseLeaves();
             Assert.Equal(new[] { Normal, Hover, Pressed, Hover, Normal }, new[] { Normal, Hover, Pressed, Released, b.Blue() });
             Assert.Equal(3, new[] { Normal, Hover, Pressed }.Distinct().Count());
         }
