@@ -240,7 +240,7 @@ namespace Potential_UI.Controls
             // Button rectangles in parent coordinates, matching the drawn ones at Width-40,
             // Width-28 and Width-16, y 5: close, dock options and collapse.
             Rectangle Close = new Rectangle(X + Width - 40, Y + 5, 10, 10);
-            Rectangle Minimize = new Rectangle(X + Width - 16, Y + 5, 10, 10);
+            Rectangle Collapse = new Rectangle(X + Width - 16, Y + 5, 10, 10);
             Rectangle Options = new Rectangle(X + Width - 28, Y + 5, 10, 10);
 
             #endregion
@@ -263,7 +263,7 @@ namespace Potential_UI.Controls
                 return;
             }
             /// The clider will only work when the control isnt docked, that way the display wont get broken.
-            if (Minimize.Contains(MousePoint) && Dock == DockStyle.None)
+            if (Collapse.Contains(MousePoint) && Dock == DockStyle.None)
             {
                 //Switch the control from collapsed to expanded.
                 if(!Collapsed)
