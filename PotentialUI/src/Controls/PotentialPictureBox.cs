@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using Potential_UI.Properties;
